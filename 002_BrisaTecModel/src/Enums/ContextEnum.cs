@@ -1,0 +1,12 @@
+namespace BrisaTec.Model.Enums
+{
+    /// <summary>
+    /// Screen or flow the album action comes from.
+    /// </summary>
+    public enum ContextEnum
+    {
+        Scan,
+        Wishlist,
+        Collection,
+    }
+}

@@ -1,0 +1,13 @@
+namespace BrisaTec.Model.Enums
+{
+    /// <summary>
+    /// Lists an album can belong to; stored in AlbumEntity, so reordering these values changes what
+    /// existing rows mean.
+    /// </summary>
+    public enum ListEnum
+    {
+        InWishlist,
+        InCollection,
+        InLastPurchase,
+    }
+}

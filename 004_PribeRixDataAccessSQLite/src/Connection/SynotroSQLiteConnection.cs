@@ -1,0 +1,48 @@
+using SQLite;
+
+namespace PribeRix.DataAccess.SQLite.Connection
+{
+    public class SynotroSQLiteConnection : ISynotroSQLiteCon
+    {
+        private readonly string _dbPath;
+        private readonly ISQLiteCipherKeySetter _sqLiteCipherKeySetter;
+
+        /// <summary>
+        /// Static, so every instance shares one connection, opened at the path of the first
+        /// instance to ask for it.
+        /// </summary>
+        private static volatile SQLiteAsyncConnection
+            _sqliteAsyncConnection;
+
+        public SynotroSQLiteConnection(ISQLiteDbFileLocator sqLiteDbFileLocator = null,
+            ISQLiteCipherKeySetter sqLiteCipherKeySetter = null)
+        {
+            // A null locator falls back to the default file name "db.db3".
+            if (sqLiteDbFileLocator == null)
+                sqLiteDbFileLocator = new SQLiteDbFileLocator();
+
+            if (sqLiteCipherKeySetter != null)
+                _sqLiteCipherKeySetter = sqLiteCipherKeySetter;
+
+            _dbPath = sqLiteDbFileLocator.FullPath;
+        }
+
+        #region ISynotroSQLiteCon
+
+        /// <summary>
+        /// Create opens or makes the file. FullMutex lets threads share the connection. false keeps
+        /// DateTime as text rather than ticks.
+        /// </summary>
+        public SQLiteAsyncConnection GetAsyncConnection() =>
+            _sqliteAsyncConnection ??
+            (_sqliteAsyncConnection = new SQLiteAsyncConnection(
+                _dbPath,
+                SQLiteOpenFlags.Create |
+                SQLiteOpenFlags.ReadWrite |
+                SQLiteOpenFlags.FullMutex,
+                false,
+                null));
+
+        #endregion
+    }
+}
