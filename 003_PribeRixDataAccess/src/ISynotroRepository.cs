@@ -44,4 +44,11 @@ namespace PribeRix.DataAccess
         Task<bool> DeleteItemsAsync(Expression<Func<TCommonInterface, bool>> filter);
         #endregion ISynotroRepository
     }
+
+    /// <summary>
+    /// The long-keyed repository.
+    /// </summary>
+    public interface ISynotroRepository<TEntity, TCommonInterface> : ISynotroRepository<TEntity, TCommonInterface, long> where TEntity : ISynotroEntity, TCommonInterface
+    {
+    }
 }

@@ -434,7 +434,7 @@ namespace PribeRix.DataAccess.SQLite
 			return false;
 		}
 
-		public override async Task<(bool, string )> BeginTransactionAsync()
+		public override async Task<(bool success, string transactionSavePoint)> BeginTransactionAsync()
         {
 	        (bool, string ) result = (false, string.Empty);
 	        // There is no await here; the work runs synchronously on the caller's thread.
@@ -460,7 +460,7 @@ namespace PribeRix.DataAccess.SQLite
 			}
         }
 
-		public override async Task<(bool, string )> SaveTransactionPointAsync()
+		public override async Task<(bool success, string transactionSavePoint)> SaveTransactionPointAsync()
         {
 	        (bool, string ) result = (false, string.Empty);
 	        try

@@ -7,7 +7,7 @@ namespace BrisaTec.Model.JsonConverter
     /// Converts a signed-copy field that may arrive as an object or as a string into a plain string
     /// flag.
     /// </summary>
-    public class DedicaceConverter : JsonConverter
+    public class DedicaceConverter : Newtonsoft.Json.JsonConverter
     {
         public override bool CanConvert(Type objectType)
         {

@@ -111,4 +111,11 @@ namespace PribeRix.DataAccess.Accessor
         /// </summary>
         Task<bool> DeleteItemsAsync(Expression<Func<TCommonInterface, bool>> filter);
     }
+
+    /// <summary>
+    /// The long-keyed data accessor.
+    /// </summary>
+    public interface ISynotroDataAccessor<TEntity, TCommonInterface> : ISynotroDataAccessor<TEntity, TCommonInterface, long> where TEntity : ISynotroEntity, TCommonInterface where TCommonInterface : ISynotroEntity
+    {
+    }
 }

@@ -41,7 +41,7 @@ namespace PribeRix.DataAccess.DataAccessor
         /// Calling this will start a transaction if none exists. If a transaction already exists, treat this as a nested transaction and do NOT call <see cref="BeginTransactionAsync"/> on this level.
         /// </summary>
         /// <returns></returns>
-        Task<(bool, string)> BeginTransactionAsync();
+        Task<(bool success, string transactionSavePoint)> BeginTransactionAsync();
 
         /// <summary>
         /// Calling this will create a Transaction if none exists.
@@ -49,7 +49,7 @@ namespace PribeRix.DataAccess.DataAccessor
         /// If you are not in a transaction (no other party has called <see cref="BeginTransactionAsync"/>, and you call save transaction point, it will create a transaction.
         /// </summary>
         /// <returns></returns>
-        Task<(bool, string)> SaveTransactionPointAsync();
+        Task<(bool success, string transactionSavePoint)> SaveTransactionPointAsync();
 
         /// <summary>
         /// Calling this will commit any existing repository level transactions. 
@@ -62,5 +62,12 @@ namespace PribeRix.DataAccess.DataAccessor
         /// </summary>
         /// <returns></returns>
         Task<bool> RollBackTransactionAsync(string transactionSavePoint = null);
+    }
+
+    /// <summary>
+    /// The long-keyed transactional data accessor.
+    /// </summary>
+    public interface ISynotroTransactionalDataAccessor<TEntity, TCommonInterface> : ISynotroTransactionalDataAccessor<TEntity, TCommonInterface, long>, Accessor.ISynotroDataAccessor<TEntity, TCommonInterface> where TEntity : Core.Entities.ISynotroEntity, TCommonInterface where TCommonInterface : Core.Entities.ISynotroEntity
+    {
     }
 }

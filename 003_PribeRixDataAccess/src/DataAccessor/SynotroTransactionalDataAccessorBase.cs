@@ -2,7 +2,6 @@ using PribeRix.Core;
 using PribeRix.Core.Entities;
 using PribeRix.Core.IoC;
 using PribeRix.Core.Log;
-using PribeRix.Core.Logger;
 using PribeRix.DataAccess.Accessor;
 using System;
 using System.Collections.Generic;

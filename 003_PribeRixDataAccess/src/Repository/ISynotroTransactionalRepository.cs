@@ -13,7 +13,7 @@ namespace PribeRix.DataAccess.Repository
     /// callers that may roll back to a point should keep that returned value. Leaving it null takes
     /// the parameterless path, whose scope the shown code does not fix.
     /// </summary>
-    public interface ISynotroTransactionalRepository<TEntity, TCommonInterface, TEntityIdType> : Repository.ISynotroRepository<TEntity, TCommonInterface, TEntityIdType> where TEntity : ISynotroEntity<TEntityIdType>, TCommonInterface
+    public interface ISynotroTransactionalRepository<TEntity, TCommonInterface, TEntityIdType> : ISynotroRepository<TEntity, TCommonInterface, TEntityIdType> where TEntity : ISynotroEntity<TEntityIdType>, TCommonInterface
     {
         /// <summary>
         /// Calling this method will start a transaction if none already exists,
@@ -25,14 +25,14 @@ namespace PribeRix.DataAccess.Repository
         /// </remarks>
         /// <returns></returns>
         /// <seealso cref="SaveTransactionPointAsync"/>
-        Task<(bool, string)> BeginTransactionAsync();
+        Task<(bool success, string transactionSavePoint)> BeginTransactionAsync();
 
         /// <summary>
         /// Calling this method will save a point in the transaction to allow for partial transaction commits/rollbacks,
         /// if no other transaction has been created this call will also create a transaction.
         /// </summary>
         /// <returns></returns>
-        Task<(bool, string)> SaveTransactionPointAsync();
+        Task<(bool success, string transactionSavePoint)> SaveTransactionPointAsync();
 
         /// <summary>
         /// Calling this will commit any existing repository level transactions. 
@@ -45,5 +45,12 @@ namespace PribeRix.DataAccess.Repository
         /// </summary>
         /// <returns></returns>
         Task<bool> RollBackTransactionAsync(string transactionSavePoint = null);
+    }
+
+    /// <summary>
+    /// The long-keyed transactional repository.
+    /// </summary>
+    public interface ISynotroTransactionalRepository<TEntity, TCommonInterface> : ISynotroTransactionalRepository<TEntity, TCommonInterface, long>, ISynotroRepository<TEntity, TCommonInterface> where TEntity : ISynotroEntity, TCommonInterface
+    {
     }
 }

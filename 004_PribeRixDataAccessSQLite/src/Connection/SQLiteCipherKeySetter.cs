@@ -1,4 +1,4 @@
-using PribeRix.Core.Synotro;
+using PribeRix.Core;
 
 namespace PribeRix.DataAccess.SQLite.Connection
 {

@@ -40,8 +40,7 @@ namespace PribeRix.DataAccess.SQLite.Connection
                 SQLiteOpenFlags.Create |
                 SQLiteOpenFlags.ReadWrite |
                 SQLiteOpenFlags.FullMutex,
-                false,
-                null));
+                false));
 
         #endregion
     }
