@@ -2,19 +2,48 @@ using System;
 using System.Threading.Tasks;
 using BrisaTec.Core.Common;
 using BrisaTec.Core.Logger;
+using BrisaTec.Core.Repositories.Interfaces;
+using BrisaTec.Core.Repositories.Repositories;
+using BrisaTec.Core.ViewModels;
+using BrisaTec.Core.ViewModels.Album;
+using BrisaTec.Core.ViewModels.Alert;
+using BrisaTec.Core.ViewModels.Bedetheque;
+using BrisaTec.Core.ViewModels.Dialog;
+using BrisaTec.Core.ViewModels.LastPurchases;
+using BrisaTec.Core.ViewModels.Login;
+using BrisaTec.Core.ViewModels.MasterDetailPageViewModels;
+using BrisaTec.Core.ViewModels.Menu;
+using BrisaTec.Core.ViewModels.Parameter;
+using BrisaTec.Core.ViewModels.Serie;
+using BrisaTec.Core.ViewModels.Wishlist;
+using BrisaTec.Core.Views;
+using BrisaTec.Core.Views.Album;
+using BrisaTec.Core.Views.Alert;
+using BrisaTec.Core.Views.Bedetheque;
+using BrisaTec.Core.Views.LastPurchases;
+using BrisaTec.Core.Views.Login;
+using BrisaTec.Core.Views.MasterDetailPages;
+using BrisaTec.Core.Views.Menu;
+using BrisaTec.Core.Views.Parameter;
+using BrisaTec.Core.Views.Serie;
+using BrisaTec.Core.Views.Wishlist;
 using BrisaTec.Core.Services.Interfaces;
-using BrisaTec.Core.Views.Dialogs;
+using BrisaTec.Core.Views.Dialog;
 using BrisaTec.Model;
+using BrisaTec.Model.Entities;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
+using PribeRix.Core;
+using PribeRix.Core.Entities;
 using PribeRix.Core.Log;
+using PribeRix.DataAccess.Accessor;
+using PribeRix.DataAccess.SQLite;
+using PribeRix.DataAccess.SQLite.Connection;
 using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Prism.Navigation;
-using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace BrisaTec.Core
@@ -25,6 +54,46 @@ namespace BrisaTec.Core
         public App(IPlatformInitializer initializer) : base(initializer)
         {
             _appCenterLogger = new AppCenterLogger();
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterSingleton<ISynotroLogger, AppCenterLogger>();
+
+            // The local tables, each kept by a repository over its SQLite accessor.
+            Synotro.IoC.RegisterSingleton<ISynotroLogger>(new AppCenterLogger());
+            Synotro.IoC.RegisterSingleton<ISQLiteDbFileLocator>(new SQLiteDbFileLocator("brisatec.db3"));
+            RegisterLocalTable<AlbumEntity, IAlbumRepository, AlbumRepository>(containerRegistry);
+            RegisterLocalTable<SerieEntity, ISerieRepository, SerieRepository>(containerRegistry);
+            RegisterLocalTable<TimestampEntity, ITimestampRepository, TimestampRepository>(containerRegistry);
+            RegisterLocalTable<UserEntity, IUserRepository, UserRepository>(containerRegistry);
+
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<MasterMenuPage, MasterMenuPageViewModel>();
+            containerRegistry.RegisterForNavigation<MenuPage, MenuPageViewModel>();
+            containerRegistry.RegisterForNavigation<SeriePage, SeriePageViewModel>();
+            containerRegistry.RegisterForNavigation<SerieDetailPage, SerieDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<SerieAlbumDetailPage, SerieAlbumDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<AlbumPage, AlbumPageViewModel>();
+            containerRegistry.RegisterForNavigation<AlbumImagePage, AlbumImagePageViewModel>();
+            containerRegistry.RegisterForNavigation<WishlistPage, WishlistPageViewModel>();
+            containerRegistry.RegisterForNavigation<LastPurchasesPage, LastPurchasesViewModel>();
+            containerRegistry.RegisterForNavigation<AlertPage, AlertPageViewModel>();
+            containerRegistry.RegisterForNavigation<ParameterPage, ParameterPageViewModel>();
+            containerRegistry.RegisterForNavigation<SearchInBedethequePage, SearchInBedethequeViewModel>();
+            containerRegistry.RegisterForNavigation<AlbumResultSearchPage, AlbumResultSearchPageViewModel>();
+            containerRegistry.RegisterForNavigation<SearchAlbumDetailPage, SearchAlbumDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<TestPage, TestViewModel>();
+            containerRegistry.RegisterDialog<DialogView, DialogViewModel>();
+        }
+
+        private static void RegisterLocalTable<TEntity, TRepositoryInterface, TRepository>(IContainerRegistry containerRegistry)
+            where TEntity : class, ISynotroEntity, new()
+            where TRepository : TRepositoryInterface
+        {
+            Synotro.IoC.RegisterSingleton<ISynotroDataAccessor<TEntity, TEntity, long>, SynotroSimpleDataAccessorSQLite<TEntity>>();
+            containerRegistry.Register<TRepositoryInterface, TRepository>();
         }
 
         protected override void OnResume()

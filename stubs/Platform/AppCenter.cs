@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.AppCenter (crash and analytics service): nothing is sent anywhere; what it
 // is asked to track is written to standard error, and it holds no stored crash report to confirm.
 using System;
+using System.Collections.Generic;
 
 namespace Microsoft.AppCenter
 {
@@ -28,6 +29,13 @@ namespace Microsoft.AppCenter
             if (level >= LogLevel)
                 Console.Error.WriteLine($"AppCenter {level}: {message}");
         }
+    }
+
+    public static class AppCenterLog
+    {
+        public static void Info(string tag, string message) => AppCenter.Log(LogLevel.Info, $"{tag}: {message}");
+
+        public static void Warn(string tag, string message) => AppCenter.Log(LogLevel.Warn, $"{tag}: {message}");
     }
 }
 
@@ -80,6 +88,7 @@ namespace Microsoft.AppCenter.Crashes
         {
         }
 
-        public static void TrackError(Exception exception) => AppCenter.Log(LogLevel.Error, exception?.ToString());
+        public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
+            => AppCenter.Log(LogLevel.Error, $"{exception} {string.Join(", ", properties ?? new Dictionary<string, string>())}");
     }
 }

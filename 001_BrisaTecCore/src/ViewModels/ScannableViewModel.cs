@@ -1,10 +1,12 @@
 using BrisaTec.Core.Common;
-using BrisaTec.Core.DataAccess;
 using BrisaTec.Core.Repositories.Interfaces;
 using BrisaTec.Core.Repositories.Repositories;
 using BrisaTec.Core.Services.Interfaces;
 using BrisaTec.Core.Views;
 using BrisaTec.Core.Views.Album;
+using BrisaTec.Core.Views.MasterDetailPages;
+using BrisaTec.Core.Views.Menu;
+using BrisaTec.Core.Views.Serie;
 using BrisaTec.Model.ApiModel;
 using BrisaTec.Model.Entities;
 using BrisaTec.Model.Interfaces;

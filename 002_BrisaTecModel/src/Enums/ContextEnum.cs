@@ -8,5 +8,9 @@ namespace BrisaTec.Model.Enums
         Scan,
         Wishlist,
         Collection,
+        View = Scan,
+        MyCollection = Collection,
+        Serie = Collection,
+        Complet = Collection,
     }
 }

@@ -9,5 +9,14 @@ namespace BrisaTec.Model.Enums
         InWishlist,
         InCollection,
         InLastPurchase,
+        /// <summary>
+        /// Every list, when asking for albums.
+        /// </summary>
+        All,
+        Album = InCollection,
+        Favorites = InCollection,
+        SEARCH_IN_SERIE = InCollection,
+        Wishlist = InWishlist,
+        Last = InLastPurchase,
     }
 }

@@ -4,7 +4,6 @@ using PribeRix.DataAccess;
 using System.Linq.Expressions;
 using BrisaTec.Core.Repositories.Interfaces;
 using BrisaTec.Model.Enums;
-using PribeRix.DataAccess.Interfaces;
 
 namespace BrisaTec.Core.Repositories.Repositories
 {

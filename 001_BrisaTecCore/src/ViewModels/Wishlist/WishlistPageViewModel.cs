@@ -1,7 +1,6 @@
 using PribeRix.Core.Log;
 using BrisaTec.Core.Helper;
 using BrisaTec.Core.Services.Interfaces;
-using BrisaTec.Core.Views.Account;
 using BrisaTec.Core.Views.Serie;
 using BrisaTec.Model.Enums;
 using BrisaTec.Model.Interfaces;

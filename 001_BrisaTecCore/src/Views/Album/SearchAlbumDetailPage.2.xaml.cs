@@ -1,17 +1,10 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using FFImageLoading.Svg.Forms;
 
 namespace BrisaTec.Core.Views.Album
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SearchAlbumDetailPage : ContentPage
 	{
-		public SearchAlbumDetailPage()
-		{
-			InitializeComponent ();
-		}
-
 		private object LoadOpinionTemplate()
 		{
 			var layout = new StackLayout

@@ -15,6 +15,7 @@ namespace BrisaTec.Core.Views.Album
             // Repeats the XAML UseSafeArea setting in code, so on iOS the content stays clear of
             // the notch and home indicator.
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
+            BindableLayout.SetItemTemplate(OpinionsLayout, new DataTemplate(LoadOpinionTemplate));
         }
         #endregion
     }

@@ -1,9 +1,7 @@
 using BrisaTec.Core.ViewModels.Serie;
 using BrisaTec.Model;
 using BrisaTec.Model.ApiModel;
-using Prism.Common;
 using Prism.Mvvm;
-using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

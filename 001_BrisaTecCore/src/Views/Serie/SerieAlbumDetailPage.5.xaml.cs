@@ -1,16 +1,11 @@
 using System.ComponentModel;
-using BrisaTec.Core.ViewModels.AlbumAuteur;
 using BrisaTec.Core.ViewModels.Serie;
 using BrisaTec.Model;
 using BrisaTec.Model.ApiModel;
-using BrisaTec.Resources;
-using PribeRix.Core.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace BrisaTec.Core.Views.Serie
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SerieAlbumDetailPage : ContentPage
     {
         private View CreateOnlineInfoView()
