@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using BrisaTec.Core.Common;
+using BrisaTec.Core.Helper;
+using BrisaTec.Core.Helper.Interfaces;
 using BrisaTec.Core.Logger;
 using BrisaTec.Core.Repositories.Interfaces;
 using BrisaTec.Core.Repositories.Repositories;
@@ -28,6 +30,7 @@ using BrisaTec.Core.Views.Parameter;
 using BrisaTec.Core.Views.Serie;
 using BrisaTec.Core.Views.Wishlist;
 using BrisaTec.Core.Services.Interfaces;
+using BrisaTec.Core.Services.Services;
 using BrisaTec.Core.Views.Dialog;
 using BrisaTec.Model;
 using BrisaTec.Model.Entities;
@@ -67,6 +70,14 @@ namespace BrisaTec.Core
             RegisterLocalTable<SerieEntity, ISerieRepository, SerieRepository>(containerRegistry);
             RegisterLocalTable<TimestampEntity, ITimestampRepository, TimestampRepository>(containerRegistry);
             RegisterLocalTable<UserEntity, IUserRepository, UserRepository>(containerRegistry);
+
+            containerRegistry.RegisterSingleton<IUriHelper, UriHelper>();
+            containerRegistry.Register<IUserService, UserService>();
+            containerRegistry.Register<ICollectionService, CollectionService>();
+            containerRegistry.Register<IWishlistService, WishlistService>();
+            containerRegistry.Register<IBelService, BelService>();
+            containerRegistry.Register<ILogoutService, LogoutService>();
+            containerRegistry.Register<IAlertDialogService, AlertDialogService>();
 
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();

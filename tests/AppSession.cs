@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BrisaTec.ApiStandIn;
+using BrisaTec.Core;
+using BrisaTec.Core.Common;
+using BrisaTec.Host;
+using BrisaTec.Model.Entities;
+using Microsoft.AspNetCore.Builder;
+using PribeRix.DataAccess.SQLite.Connection;
+using Plugin.Connectivity;
+using Xamarin.Forms;
+using Xunit;
+
+namespace BrisaTec.Tests
+{
+    /// <summary>
+    /// The stand-in API on a free loopback port, empty local tables, and the app started as the
+    /// host starts it; alerts are recorded and answered by <see cref="Answer"/>.
+    /// </summary>
+    public sealed class AppSession : IDisposable
+    {
+        public readonly WebApplication Api;
+        public readonly ApiServer Server;
+        public readonly ConcurrentQueue<string> Output = new ConcurrentQueue<string>();
+        public Func<string, string, string[], string> Answer = (title, message, buttons) => buttons.Last();
+        public App App;
+
+        public AppSession(UserEntity storedUser = null)
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestDb.Folder);
+            Environment.SetEnvironmentVariable("BRISATEC_SCAN_CODE", null);
+            Api = ApiServer.Start(new[] { "--urls", "http://127.0.0.1:0" });
+            Server = (ApiServer)Api.Services.GetService(typeof(ApiServer));
+            Environment.SetEnvironmentVariable("BRISATEC_API_URL", ApiServer.Address(Api));
+            CrossConnectivity.Current.IsConnected = true;
+            CustomConstant.User = null;
+            EmptyTables().Wait();
+            if (storedUser != null)
+                new SynotroSQLiteConnection().GetAsyncConnection().InsertAsync(storedUser).Wait();
+            App = BrisaTecHost.Start((title, message, buttons) => Answer(title, message, buttons), Output.Enqueue);
+        }
+
+        private static async Task EmptyTables()
+        {
+            var connection = new SynotroSQLiteConnection(new SQLiteDbFileLocator("brisatec.db3")).GetAsyncConnection();
+            foreach (var table in new[] { typeof(AlbumEntity), typeof(SerieEntity), typeof(TimestampEntity), typeof(UserEntity) })
+            {
+                await connection.CreateTableAsync(table);
+                await connection.ExecuteAsync($"DELETE FROM {table.Name}");
+            }
+        }
+
+        /// <summary>
+        /// Signs in as alice through the login page and waits for the menu.
+        /// </summary>
+        public static AppSession SignedIn()
+        {
+            var session = new AppSession();
+            var login = session.WaitFor<ContentPage>("LoginPage");
+            session.Find<Entry>(login, e => e.Placeholder == "Email ou pseudo").Text = "alice";
+            session.Find<Entry>(login, e => e.IsPassword).Text = "secret1";
+            session.Tap(session.Find<Button>(login, b => b.Text == "Connexion"));
+            session.WaitFor<ContentPage>("MenuPage");
+            return session;
+        }
+
+        public Page Visible
+        {
+            get
+            {
+                var page = App.MainPage;
+                while (page is MasterDetailPage || page is NavigationPage)
+                    page = (page as MasterDetailPage)?.Detail ?? ((NavigationPage)page).CurrentPage;
+                return page;
+            }
+        }
+
+        public T VisibleModel<T>() => (T)Visible.BindingContext;
+
+        /// <summary>
+        /// Polls (for at most ten seconds) until the probe gives a value that is not null / false.
+        /// </summary>
+        public T Until<T>(Func<T> probe, string what)
+        {
+            for (var deadline = DateTime.Now.AddSeconds(10); DateTime.Now < deadline; Thread.Sleep(20))
+            {
+                try
+                {
+                    var value = probe();
+                    if (value != null && !Equals(value, false))
+                        return value;
+                }
+                catch (Exception)
+                {
+                    // Not there yet.
+                }
+            }
+            throw new TimeoutException($"Waited in vain for {what}. Output:\n{string.Join("\n", Output)}");
+        }
+
+        public T WaitFor<T>(string pageName) where T : Page
+            => Until(() => Visible.GetType().Name == pageName ? (T)Visible : null, pageName);
+
+        public string WaitForOutput(string start) => Until(() => Output.FirstOrDefault(line => line.StartsWith(start)), start);
+
+        public T Find<T>(Element root, Func<T, bool> match) where T : Element
+            => Descendants(root).OfType<T>().First(match);
+
+        private static IEnumerable<Element> Descendants(Element element)
+            => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
+
+        public void Tap(Button button) => ((IButtonController)button).SendClicked();
+
+        public void Dispose()
+        {
+            Api.StopAsync().Wait();
+        }
+    }
+}
