@@ -7,6 +7,8 @@ using System.Threading.Tasks;
 using BrisaTec.ApiStandIn;
 using BrisaTec.Core;
 using BrisaTec.Core.Common;
+using BrisaTec.Core.Helper;
+using BrisaTec.Core.Services.Services;
 using BrisaTec.Host;
 using BrisaTec.Model.Entities;
 using Microsoft.AspNetCore.Builder;
@@ -19,9 +21,10 @@ namespace BrisaTec.Tests
 {
     /// <summary>
     /// The stand-in API on a free loopback port, empty local tables, and the app started as the
-    /// host starts it; alerts are recorded and answered by <see cref="Answer"/>.
+    /// host starts it; alerts are recorded and answered by <see cref="Answer"/>. The stand-in keeps
+    /// running until the test process ends, so that calls still under way after a test complete.
     /// </summary>
-    public sealed class AppSession : IDisposable
+    public sealed class AppSession
     {
         public readonly WebApplication Api;
         public readonly ApiServer Server;
@@ -29,7 +32,7 @@ namespace BrisaTec.Tests
         public Func<string, string, string[], string> Answer = (title, message, buttons) => buttons.Last();
         public App App;
 
-        public AppSession(UserEntity storedUser = null)
+        public AppSession()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestDb.Folder);
             Environment.SetEnvironmentVariable("BRISATEC_SCAN_CODE", null);
@@ -39,10 +42,26 @@ namespace BrisaTec.Tests
             CrossConnectivity.Current.IsConnected = true;
             CustomConstant.User = null;
             EmptyTables().Wait();
+        }
+
+        /// <summary>
+        /// Starts the app as the host does, with the user stored at an earlier login if one is given.
+        /// </summary>
+        public AppSession Start(UserEntity storedUser = null)
+        {
             if (storedUser != null)
                 new SynotroSQLiteConnection().GetAsyncConnection().InsertAsync(storedUser).Wait();
-            App = BrisaTecHost.Start((title, message, buttons) => Answer(title, message, buttons), Output.Enqueue);
+            App = BrisaTecHost.Start((title, message, buttons) =>
+            {
+                Alerts.Enqueue($"{title}|{message}");
+                return Answer(title, message, buttons);
+            }, Output.Enqueue);
+            return this;
         }
+
+        public readonly ConcurrentQueue<string> Alerts = new ConcurrentQueue<string>();
+
+        public string WaitForAlert(string part) => Until(() => Alerts.FirstOrDefault(a => a.Contains(part)), $"the alert {part}");
 
         private static async Task EmptyTables()
         {
@@ -59,7 +78,7 @@ namespace BrisaTec.Tests
         /// </summary>
         public static AppSession SignedIn()
         {
-            var session = new AppSession();
+            var session = new AppSession().Start();
             var login = session.WaitFor<ContentPage>("LoginPage");
             session.Find<Entry>(login, e => e.Placeholder == "Email ou pseudo").Text = "alice";
             session.Find<Entry>(login, e => e.IsPassword).Text = "secret1";
@@ -115,9 +134,29 @@ namespace BrisaTec.Tests
 
         public void Tap(Button button) => ((IButtonController)button).SendClicked();
 
-        public void Dispose()
+        /// <summary>
+        /// Taps the frame (a menu tile) that shows the given text.
+        /// </summary>
+        public void TapTile(Page page, string text)
         {
-            Api.StopAsync().Wait();
+            var tile = Descendants(page).OfType<Frame>().First(f => f.GestureRecognizers.Count > 0 && Descendants(f).OfType<Label>().Any(l => l.Text == text));
+            var tap = (TapGestureRecognizer)tile.GestureRecognizers[0];
+            tap.Command.Execute(tap.CommandParameter);
         }
+
+        /// <summary>
+        /// Goes back as the platform's back button does.
+        /// </summary>
+        public void Back() => Visible.Navigation.PopAsync().Wait();
+
+        /// <summary>
+        /// A token of alice's, as the service gives at login.
+        /// </summary>
+        public string AliceToken()
+            => new UserService(new UriHelper(), null).Connexion(new List<KeyValuePair<string, string>>
+            {
+                new KeyValuePair<string, string>("u", "alice"), new KeyValuePair<string, string>("p", "secret1"),
+                new KeyValuePair<string, string>("zts", "0"), new KeyValuePair<string, string>("zzz", "")
+            }).Result.Token;
     }
 }
