@@ -39,8 +39,14 @@ namespace BrisaTec.Core.Services.Services
 
         public Task<CollectionAlbums> GetLast() => GetAsync<CollectionAlbums>("Collection/Albums/Lasts", UserPairs());
 
+        /// <summary>
+        /// The service's last change; DateTime.MinValue when it does not answer (token refused).
+        /// </summary>
         public async Task<DateTime> GetLastUpdate(List<KeyValuePair<string, string>> values)
-            => ParseLastUpdate((await GetAsync<Timstamp>("Collection/LastUpdate", values)).LastUpdate);
+        {
+            var stamp = await GetAsync<Timstamp>("Collection/LastUpdate", values);
+            return stamp == null ? DateTime.MinValue : ParseLastUpdate(stamp.LastUpdate);
+        }
 
         public Task<CollectionAlbum> GetAlbum(List<KeyValuePair<string, string>> values) => GetAsync<CollectionAlbum>("Collection/Album", values);
 
@@ -68,6 +74,8 @@ namespace BrisaTec.Core.Services.Services
             var series = await GetAsync<CollectionSeries>("Collection/Series", UserPairs());
             var wishlist = await GetAsync<CollectionAlbums>("Wishlist/Albums", UserPairs());
             var lasts = await GetLast();
+            if (albums == null || series == null || wishlist == null || lasts == null)
+                return;
 
             await _albumRepository.DropAsync(true);
             await _serieRepository.DropAsync(true);
