@@ -144,7 +144,7 @@ namespace BrisaTec.Host
             public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size == NamedSize.Default ? 14 : 10 + 2 * (int)size;
             public Color GetNamedColor(string name) => Color.Default;
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Client.GetStreamAsync(uri);
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new StorageFile();
             public void OpenUriAction(Uri uri) => _output($"Open: {uri}");
             public void QuitApplication() => Environment.Exit(0);
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
@@ -158,6 +158,22 @@ namespace BrisaTec.Host
                         timer.Dispose();
                 }, null, interval, interval);
             }
+        }
+
+        /// <summary>
+        /// The app's own storage (the image cache), in a folder of the temporary directory.
+        /// </summary>
+        private class StorageFile : IIsolatedStorageFile
+        {
+            private static readonly string Root = Directory.CreateTempSubdirectory("brisatec-store").FullName;
+
+            private static string Full(string path) => Path.Combine(Root, path);
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult((DateTimeOffset)File.GetLastWriteTime(Full(path)));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         private class TimerTicker : Ticker

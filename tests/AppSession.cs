@@ -98,6 +98,14 @@ namespace BrisaTec.Tests
             }
         }
 
+        private string Path()
+        {
+            var names = new List<string>();
+            for (var page = App.MainPage; page != null; page = (page as MasterDetailPage)?.Detail ?? (page as NavigationPage)?.CurrentPage)
+                names.Add($"{page.GetType().Name}[{string.Join(",", page.Navigation.NavigationStack.Select(p => p.GetType().Name))}]");
+            return string.Join(" > ", names);
+        }
+
         public T VisibleModel<T>() => (T)Visible.BindingContext;
 
         /// <summary>
@@ -118,7 +126,7 @@ namespace BrisaTec.Tests
                     // Not there yet.
                 }
             }
-            throw new TimeoutException($"Waited in vain for {what}. Output:\n{string.Join("\n", Output)}");
+            throw new TimeoutException($"Waited in vain for {what}. Output:\n{string.Join("\n", Output)}\nPages: {Path()}");
         }
 
         public T WaitFor<T>(string pageName) where T : Page

@@ -97,8 +97,8 @@ namespace Prism.Ioc
     }
 
     /// <summary>
-    /// Builds types through their widest constructor whose parameters it can fill; a view model
-    /// gets the navigation service of its own page.
+    /// Builds types through their widest constructor whose parameters are all registered (or
+    /// optional); a view model gets the navigation service of its own page.
     /// </summary>
     internal class Container : IContainerProvider, IContainerRegistry
     {
@@ -147,7 +147,8 @@ namespace Prism.Ioc
                 return factory();
             if (type.IsInterface || type.IsAbstract)
                 throw new InvalidOperationException($"Nothing is registered for {type}.");
-            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length)
+                .First(c => c.GetParameters().All(p => p.HasDefaultValue || p.ParameterType == typeof(INavigationService) || _factories.ContainsKey(p.ParameterType)));
             return constructor.Invoke(constructor.GetParameters()
                 .Select(p => p.HasDefaultValue && !_factories.ContainsKey(p.ParameterType) ? p.DefaultValue : Resolve(p.ParameterType, navigationService))
                 .ToArray());
