@@ -137,6 +137,8 @@ namespace BrisaTec.Tests
         public T Find<T>(Element root, Func<T, bool> match) where T : Element
             => Descendants(root).OfType<T>().First(match);
 
+        public List<T> All<T>(Element root) where T : Element => Descendants(root).OfType<T>().ToList();
+
         private static IEnumerable<Element> Descendants(Element element)
             => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
 

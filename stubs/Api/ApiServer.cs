@@ -51,6 +51,11 @@ namespace BrisaTec.ApiStandIn
         public StandInData Data => _data;
 
         /// <summary>
+        /// The endpoints asked for, in order.
+        /// </summary>
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+        /// <summary>
         /// Starts the server on the address given by --urls (127.0.0.1:5080 when none), with the
         /// data of the file given by --data (data.json beside the program when none).
         /// </summary>
@@ -79,6 +84,7 @@ namespace BrisaTec.ApiStandIn
             if (context.Request.HasFormContentType)
                 foreach (var field in await context.Request.ReadFormAsync())
                     values[field.Key] = field.Value.ToString();
+            Requests.Enqueue(context.Request.Path.Value.Trim('/'));
             object answer;
             lock (_data)
                 answer = Answer(context.Request.Path.Value.Trim('/'), values);

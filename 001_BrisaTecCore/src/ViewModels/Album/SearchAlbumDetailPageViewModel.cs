@@ -124,6 +124,7 @@ namespace BrisaTec.Core.ViewModels.Album
             {
                 SetProperty(ref _selectedAlbum, value);
                 RaisePropertyChanged(nameof(Cotation));
+                RaisePropertyChanged(nameof(ColorAuthor));
             }
         }
 
