@@ -114,7 +114,7 @@ namespace BrisaTec.Core.ViewModels.Album
         }
 
         /// <summary>
-        /// Cotation is derived from the selected edition, so it has to be raised here. Any non-null
+        /// Cotation and ColorAuthor are derived from the selected edition, so they have to be raised here. Any non-null
         /// assignment also triggers RefreshBelAlbum through the PropertyChanged handler.
         /// </summary>
         public Reedition SelectedAlbum
