@@ -1,3 +1,4 @@
+// The host's platform part: Forms services, pages shown as a renderer would, alerts answered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +51,7 @@ namespace BrisaTec.Host
             var app = new App(new PlatformInitializer());
             app.PropertyChanged += (sender, e) => screen.Refresh(app);
             screen.Refresh(app);
+            app.SendStart();
             return app;
         }
 
