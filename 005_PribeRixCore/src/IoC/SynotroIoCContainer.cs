@@ -54,12 +54,10 @@ namespace PribeRix.Core.IoC
                 .FirstOrDefault()
                 ?? throw new InvalidOperationException($"No constructor of {type} can be filled from the registrations.");
             return constructor.Invoke(constructor.GetParameters()
-                .Select(p => _factories.ContainsKey(p.ParameterType) || !p.HasDefaultValue ? Resolve(p.ParameterType) : p.DefaultValue)
+                .Select(p => _factories.ContainsKey(p.ParameterType) ? Resolve(p.ParameterType) : p.DefaultValue)
                 .ToArray());
         }
 
-        private bool CanFill(ParameterInfo parameter)
-            => _factories.ContainsKey(parameter.ParameterType) || parameter.HasDefaultValue
-               || !(parameter.ParameterType.IsInterface || parameter.ParameterType.IsAbstract || parameter.ParameterType.IsValueType || parameter.ParameterType == typeof(string));
+        private bool CanFill(ParameterInfo parameter) => _factories.ContainsKey(parameter.ParameterType) || parameter.HasDefaultValue;
     }
 }
