@@ -24,22 +24,18 @@ namespace BrisaTec.Core.Services.Services
         }
 
         protected async Task<string> GetStringAsync(string endpoint, List<KeyValuePair<string, string>> values)
-        {
-            var response = await Client.GetAsync(_uriHelper.GetUri(_uriHelper.GetBaseUri() + endpoint, Signed(values)));
-            return response.IsSuccessStatusCode ? await response.Content.ReadAsStringAsync() : null;
-        }
+            => await ReadAsync(await Client.GetAsync(_uriHelper.GetUri(_uriHelper.GetBaseUri() + endpoint, Signed(values))));
 
         protected async Task<T> GetAsync<T>(string endpoint, List<KeyValuePair<string, string>> values)
-        {
-            var json = await GetStringAsync(endpoint, values);
-            return json == null ? default : JsonConvert.DeserializeObject<T>(json);
-        }
+            => Deserialize<T>(await GetStringAsync(endpoint, values));
 
         protected async Task<T> PostAsync<T>(string endpoint, List<KeyValuePair<string, string>> values)
-        {
-            var response = await Client.PostAsync(_uriHelper.GetBaseUri() + endpoint, _uriHelper.GetPostParamsFromParameterDictionnary(Signed(values)));
-            return response.IsSuccessStatusCode ? JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync()) : default;
-        }
+            => Deserialize<T>(await ReadAsync(await Client.PostAsync(_uriHelper.GetBaseUri() + endpoint, _uriHelper.GetPostParamsFromParameterDictionnary(Signed(values)))));
+
+        private static async Task<string> ReadAsync(HttpResponseMessage response)
+            => response.IsSuccessStatusCode ? await response.Content.ReadAsStringAsync() : null;
+
+        private static T Deserialize<T>(string json) => json == null ? default : JsonConvert.DeserializeObject<T>(json);
 
         /// <summary>
         /// The pairs a request of the signed-in user carries: token, time stamp and signature.
