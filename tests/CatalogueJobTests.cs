@@ -55,10 +55,13 @@ namespace BrisaTec.Tests
             var detail = (SearchAlbumDetailPageViewModel)session.WaitFor<ContentPage>("SearchAlbumDetailPage").BindingContext;
             session.Until(() => detail.SelectedAlbum?.Title == "Le Gardien" && detail.BelAlbum != null, "the catalogue album");
             Assert.Equal("Couleurs : Paul Garnier", session.Find<Label>(session.Visible, l => l.Text?.StartsWith("Couleurs") == true).Text);
+            var listed = results.AlbumList;
             session.Tap(session.Find<Button>(session.Visible, b => b.Text == "Ajouter à la wishlist"));
             session.WaitForAlert("Le Gardien ajouté à votre wishlist");
             session.WaitFor<ContentPage>("AlbumResultSearchPage");
             Assert.Equal("1", session.Server.Data.Users[0].Copies.Single(c => c.AlbumId == "4004").ToBuy);
+            session.Until(() => session.Server.Requests.Count(r => r == "Bel/Recherche") == 2, "the search again");
+            Assert.Equal(listed.Select(a => a.AlbumId), session.Until(() => results.AlbumList != listed ? results.AlbumList : null, "the new results").Select(a => a.AlbumId));
 
             results.ToAlbumDetailCommand.Execute(results.AlbumList.Single(a => a.AlbumId == "4005"));
             detail = (SearchAlbumDetailPageViewModel)session.WaitFor<ContentPage>("SearchAlbumDetailPage").BindingContext;
@@ -120,6 +123,7 @@ namespace BrisaTec.Tests
             session.Until(() => settings.SelectedCollection?.CollectionName == "Principale", "the account");
             Assert.Equal("ALICE", settings.Username);
             Assert.Equal("2", settings.NbCollections);
+            Assert.Equal("Abonnement jusqu'au 31/12/2027", session.Find<Label>(session.Visible, l => l.Text?.StartsWith("Abonnement") == true).Text);
             settings.SelectedCollection = settings.LstCollections.Single(c => c.CollectionName == "Prêts");
             settings.IsLegalDepositChecked = true;
             session.Tap(session.Find<Button>(session.Visible, b => b.Text == "Enregistrer"));

@@ -85,13 +85,14 @@ namespace Prism.Navigation
                 var navigation = _page.Navigation;
                 if (navigation.NavigationStack.Count < 2)
                     throw new InvalidOperationException("There is no page to go back to.");
+                var stack = navigation.NavigationStack.ToList();
                 var removed = (await pop(navigation)).ToList();
                 foreach (var page in removed)
                 {
                     (page.BindingContext as INavigatedAware)?.OnNavigatedFrom(navigationParameters);
                     Destroy(page);
                 }
-                (navigation.NavigationStack.Last().BindingContext as INavigatedAware)?.OnNavigatedTo(navigationParameters);
+                (stack.Except(removed).Last().BindingContext as INavigatedAware)?.OnNavigatedTo(navigationParameters);
             });
 
         private static async Task<INavigationResult> Run(Func<Task> navigation)
