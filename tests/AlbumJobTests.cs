@@ -67,6 +67,9 @@ namespace BrisaTec.Tests
             session.Tap(session.Find<Button>(page, b => b.Text == "Acheter"));
             session.TapTile(page, "Amazon");
             Assert.Equal("Open: https://www.comics-base.example/achat/amazon?IdAlbum=1005&s=mobile&r=app", session.WaitForOutput("Open:"));
+            session.Tap(session.Find<Button>(page, b => b.Text == "Acheter"));
+            session.TapTile(page, "BDFugue");
+            Assert.Equal("Open: https://www.comics-base.example/achat/bdfugue?IdBDFugue=81005&s=mobile&r=app", session.WaitForOutput("Open: https://www.comics-base.example/achat/bdfugue"));
 
             session.Tap(session.Find<Button>(page, b => b.Text == "Ajouter à la collection"));
             session.WaitForAlert("Terre promise ajouté à votre collection");

@@ -104,7 +104,7 @@ namespace BrisaTec.ApiStandIn
             if (endpoint == "Connexion")
                 return Connexion(Value(values, "u"), Value(values, "p"));
             if (endpoint == "Bel/Album")
-                return BelAlbum(long.Parse(values["id"]), UserOf(values));
+                return InCatalogue(values) ? BelAlbum(long.Parse(values["id"]), UserOf(values)) : new BelAlbum { Message = "Album absent du catalogue" };
             if (endpoint == "Bel/Recherche" && Value(values, "alerte") != "1")
                 return Search(values, UserOf(values));
 
@@ -124,7 +124,7 @@ namespace BrisaTec.ApiStandIn
                 case "Collection/Album/Edit": return Edit(user, values);
                 case "Collection/Album/Delete": return Delete(user, Value(values, "id"));
                 case "Collection/Set": return SetActive(user, Value(values, "id"));
-                case "Import": return Import(user, long.Parse(values["id"]), Value(values, "sens") == "Acheter");
+                case "Import": return InCatalogue(values) ? Import(user, long.Parse(values["id"]), Value(values, "sens") == "Acheter") : new ImportRoot { Import = new Import { Code = 0, Message = "Album absent du catalogue" } };
                 case "Bel/Recherche": return Search(values, user);
                 default: return StatusCodes.Status404NotFound;
             }
@@ -159,6 +159,8 @@ namespace BrisaTec.ApiStandIn
         private IEnumerable<AlbumOnline> Owned(StandInUser user) => Copies(user).Where(c => c.ToBuy != "1");
 
         private AlbumGeneric Catalogue(string albumId) => _data.Catalogue.First(a => a.AlbumId.ToString() == albumId);
+
+        private bool InCatalogue(Dictionary<string, string> values) => _data.Catalogue.Any(a => a.AlbumId.ToString() == Value(values, "id"));
 
         private User Infos(StandInUser user)
         {
