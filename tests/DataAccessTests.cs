@@ -82,6 +82,15 @@ namespace BrisaTec.Tests
             Assert.True(await repository.CommitTransactionAsync());
             Assert.False(await repository.CommitTransactionAsync());
             Assert.Equal("kept", (await repository.GetItemsAsync()).Single().Text);
+
+            Assert.True((await repository.BeginTransactionAsync()).success);
+            await repository.InsertItemAsync(new Note { Text = "before the point" });
+            var point = await repository.SaveTransactionPointAsync();
+            Assert.True(point.success);
+            await repository.InsertItemAsync(new Note { Text = "after the point" });
+            Assert.True(await repository.RollBackTransactionAsync(point.transactionSavePoint));
+            Assert.True(await repository.CommitTransactionAsync());
+            Assert.Equal(new[] { "kept", "before the point" }, (await repository.GetItemsAsync()).Select(n => n.Text));
         }
 
         [Fact]
@@ -98,6 +107,8 @@ namespace BrisaTec.Tests
             var found = await repository.GetItemAsync(b => b.Title == "Emma");
             Assert.IsType<Book>(found);
             Assert.Equal("Emma", found.Title);
+            Assert.Equal("Emma", (await repository.GetItemAsync(found.Id)).Title);
+            Assert.Null(await repository.GetItemAsync(found.Id + 100));
             Assert.Equal(new[] { "Dune" }, (await repository.GetItemsAsync(b => b.Title.StartsWith("D"))).Select(b => b.Title));
         }
     }

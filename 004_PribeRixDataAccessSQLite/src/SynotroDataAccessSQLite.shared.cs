@@ -126,9 +126,8 @@ namespace PribeRix.DataAccess.SQLite
 
         public async override Task<TEntity> GetItemAsync(TEntityIdType id)
         {
-            // Looks the record up by primary key. SQLite-net's GetAsync throws when no row has
-            // this id, so a missing id does not reach the null check below.
-            var entityDTO = await _dbAsyncConnection.GetAsync<TEntityDTO>(id);
+            // Looks the record up by primary key. FindAsync gives null when no row has this id.
+            var entityDTO = await _dbAsyncConnection.FindAsync<TEntityDTO>(id);
             if (entityDTO != null)
             {
                 return entityDTO.ToEntity(); ;
@@ -429,13 +428,7 @@ namespace PribeRix.DataAccess.SQLite
             var ret = (false,string.Empty);
             try
             {
-                // Like BeginTransactionAsync, this works only when no transaction is open. Inside
-                // a transaction it returns false and no name.
-                if (_dbAsyncConnection.GetConnection().IsInTransaction)
-                {
-                    ret.Item1 = false;
-                    return ret;
-                }
+                // Opens a transaction when none is open; inside one, adds a savepoint to it.
                 ret.Item2=_dbAsyncConnection.GetConnection().SaveTransactionPoint();
                 ret.Item1 = true;
                 return ret;

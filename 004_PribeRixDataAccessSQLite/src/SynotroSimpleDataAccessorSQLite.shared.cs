@@ -173,11 +173,12 @@ namespace PribeRix.DataAccess.SQLite
 					try
 					{
 						var items = await this._dbAsyncConnection.Table<TEntity>().ToListAsync();
-						// Any failure in this fallback yields null instead of an error.
+						// Any failure in this fallback is logged and yields null.
 						item = items.FirstOrDefault(filter.Compile().Invoke);
 					}
-					catch (Exception)
+					catch (Exception err)
 					{
+						this._logger.Error($"SQLiteDataAccessor.GetItemAsync Error: {err.Message}", err, "GetItemAsync");
 						item = null;
 					}
 				}
@@ -465,13 +466,7 @@ namespace PribeRix.DataAccess.SQLite
 	        (bool, string ) result = (false, string.Empty);
 	        try
 	        {
-		        // Like BeginTransactionAsync, this succeeds only when no transaction is open, so
-		        // it cannot add a savepoint inside a running transaction.
-		        if (this._dbAsyncConnection.GetConnection().IsInTransaction)
-		        {
-			        result.Item1 = false;
-			        return result;
-		        }
+		        // Opens a transaction when none is open; inside one, adds a savepoint to it.
 		        result.Item2 =  this._dbAsyncConnection.GetConnection().SaveTransactionPoint();
 		        result.Item1 = true;
 		        return result;

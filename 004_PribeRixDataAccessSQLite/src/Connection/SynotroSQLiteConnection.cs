@@ -13,6 +13,7 @@ namespace PribeRix.DataAccess.SQLite.Connection
         /// </summary>
         private static volatile SQLiteAsyncConnection
             _sqliteAsyncConnection;
+        private static readonly object ConnectionLock = new object();
 
         public SynotroSQLiteConnection(ISQLiteDbFileLocator sqLiteDbFileLocator = null,
             ISQLiteCipherKeySetter sqLiteCipherKeySetter = null)
@@ -31,16 +32,21 @@ namespace PribeRix.DataAccess.SQLite.Connection
 
         /// <summary>
         /// Create opens or makes the file. FullMutex lets threads share the connection. false keeps
-        /// DateTime as text rather than ticks.
+        /// DateTime as text rather than ticks. The key, when a setter is given, is the one its
+        /// KeyType names. The lock makes concurrent first callers share one connection.
         /// </summary>
-        public SQLiteAsyncConnection GetAsyncConnection() =>
-            _sqliteAsyncConnection ??
-            (_sqliteAsyncConnection = new SQLiteAsyncConnection(
-                _dbPath,
-                SQLiteOpenFlags.Create |
-                SQLiteOpenFlags.ReadWrite |
-                SQLiteOpenFlags.FullMutex,
-                false));
+        public SQLiteAsyncConnection GetAsyncConnection()
+        {
+            lock (ConnectionLock)
+                return _sqliteAsyncConnection ??
+                    (_sqliteAsyncConnection = new SQLiteAsyncConnection(new SQLiteConnectionString(
+                        _dbPath,
+                        SQLiteOpenFlags.Create |
+                        SQLiteOpenFlags.ReadWrite |
+                        SQLiteOpenFlags.FullMutex,
+                        false,
+                        _sqLiteCipherKeySetter?.KeyType == SQLiteCipherKeyType.ByteKey ? (object)_sqLiteCipherKeySetter.ByteKey : _sqLiteCipherKeySetter?.PassPhraseKey)));
+        }
 
         #endregion
     }
