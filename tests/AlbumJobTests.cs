@@ -35,6 +35,12 @@ namespace BrisaTec.Tests
             Assert.Equal("Relu en 2025", session.Server.Data.Users[0].Copies.Single(c => c.LocalId == "1").Comment);
 
             session.Answer = (title, message, buttons) => buttons[0];
+            session.Unreachable(() =>
+            {
+                session.Tap(session.Find<Button>(page, b => b.Text == "Supprimer"));
+                session.WaitForAlert("Une erreur est survenue");
+            });
+            Assert.Contains(session.Server.Data.Users[0].Copies, c => c.LocalId == "1");
             session.Tap(session.Find<Button>(page, b => b.Text == "Supprimer"));
             session.WaitForAlert("L'album a bien été supprimé");
             session.WaitFor<ContentPage>("MenuPage");

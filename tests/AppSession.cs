@@ -142,6 +142,22 @@ namespace BrisaTec.Tests
         private static IEnumerable<Element> Descendants(Element element)
             => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
 
+        /// <summary>
+        /// Runs the action with the app pointed at a closed port, as when the service can't be reached.
+        /// </summary>
+        public void Unreachable(Action action)
+        {
+            Environment.SetEnvironmentVariable("BRISATEC_API_URL", "http://127.0.0.1:1/");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BRISATEC_API_URL", ApiServer.Address(Api));
+            }
+        }
+
         public void Tap(Button button) => ((IButtonController)button).SendClicked();
 
         /// <summary>

@@ -72,6 +72,32 @@ namespace BrisaTec.Tests
         }
 
         [Fact]
+        public void CatalogueAlbumWithNoEditionOfItsIsbnOpensNoImageBuysTheFirstEditionAndOutlivesAFailedReload()
+        {
+            var session = AppSession.SignedIn();
+            var results = SearchBySerie(session, "Kerlaz");
+            var album = session.Until(() => results.AlbumList?.SingleOrDefault(a => a.AlbumId == "3002"), "Le Sémaphore");
+            album.ISBN = "000";
+            results.ToAlbumDetailCommand.Execute(album);
+            var detail = (SearchAlbumDetailPageViewModel)session.WaitFor<ContentPage>("SearchAlbumDetailPage").BindingContext;
+            session.Until(() => detail.BelAlbum != null && detail.AlbumList?.Count == 2, "the two editions");
+            Assert.Null(detail.SelectedAlbum);
+
+            detail.OpenImageCommand.Execute("cover");
+            Assert.True(detail.CanExecute);
+            Assert.Equal("SearchAlbumDetailPage", session.Visible.GetType().Name);
+
+            session.Tap(session.Find<Button>(session.Visible, b => b.Text == "Acheter"));
+            session.TapTile(session.Visible, "Amazon");
+            Assert.Equal($"Open: https://www.comics-catalog.example/achat/amazon?IdAlbum={detail.AlbumList[0].AlbumId}&s=mobile&r=app", session.WaitForOutput("Open:"));
+
+            var reloads = session.Server.Requests.Count(r => r == "Bel/Album");
+            session.Unreachable(() => detail.SelectedAlbum = detail.AlbumList[1]);
+            detail.SelectedAlbum = detail.AlbumList[0];
+            session.Until(() => session.Server.Requests.Count(r => r == "Bel/Album") > reloads, "the album reloaded");
+        }
+
+        [Fact]
         public void AlertsAreListedFilteredAndOpened()
         {
             var session = AppSession.SignedIn();
@@ -79,7 +105,7 @@ namespace BrisaTec.Tests
             var alerts = (AlertPageViewModel)session.WaitFor<ContentPage>("AlertPage").BindingContext;
             session.Until(() => alerts.AlbumList?.Count == 3, "the three alerts");
             alerts.SearchText = "kerlaz";
-            var album = session.Until(() => alerts.AlbumList.Count == 1 ? alerts.AlbumList[0] : null, "the filtered alert");
+            var album = Assert.Single(alerts.AlbumList);
             alerts.ToAlbumDetailCommand.Execute(album);
             var detail = (SearchAlbumDetailPageViewModel)session.WaitFor<ContentPage>("SearchAlbumDetailPage").BindingContext;
             Assert.Equal("Marée basse", session.Until(() => detail.SelectedAlbum, "the album").Title);
@@ -124,6 +150,9 @@ namespace BrisaTec.Tests
             Assert.Equal("ALICE", settings.Username);
             Assert.Equal("2", settings.NbCollections);
             Assert.Equal("Abonnement jusqu'au 31/12/2027", session.Find<Label>(session.Visible, l => l.Text?.StartsWith("Abonnement") == true).Text);
+            settings.SelectedCollection = null;
+            session.Tap(session.Find<Button>(session.Visible, b => b.Text == "Enregistrer"));
+            session.WaitForAlert("Une erreur est survenue");
             settings.SelectedCollection = settings.LstCollections.Single(c => c.CollectionName == "Prêts");
             settings.IsLegalDepositChecked = true;
             session.Tap(session.Find<Button>(session.Visible, b => b.Text == "Enregistrer"));

@@ -55,11 +55,13 @@ namespace BrisaTec.Tests
             var series = session.VisibleModel<SeriePageViewModel>();
             session.Until(() => series.LstCollections?.Count == 3, "the three series");
             series.SearchText = "ECUME";
-            session.Until(() => series.LstCollections.Count == 1, "the filtered list");
+            Assert.Single(series.LstCollections);
             series.ToSerie.Execute(series.LstCollections.Single());
             session.WaitFor<ContentPage>("SerieDetailPage");
             var detail = session.VisibleModel<SerieDetailPageViewModel>();
             Assert.Equal(new[] { "À l'abordage !", "Tempête en rade" }, session.Until(() => detail.AlbumList?.Count == 2 ? detail.AlbumList : null, "the series' albums").Select(a => a.Title).OrderBy(t => t));
+            detail.SearchText = "tempete";
+            Assert.Equal("Tempête en rade", Assert.Single(detail.AlbumList).Title);
         }
 
         [Fact]
@@ -71,18 +73,41 @@ namespace BrisaTec.Tests
             var albums = session.VisibleModel<AlbumPageViewModel>();
             session.Until(() => albums.AlbumList?.Count == 7, "my seven albums");
             albums.SearchText = "zenith";
-            session.Until(() => albums.AlbumList.Count == 4, "the Zénith albums");
+            Assert.Equal(4, albums.AlbumList.Count);
             session.Back();
 
             session.TapTile(session.WaitFor<ContentPage>("MenuPage"), "Wishlist");
             var wishlist = session.WaitFor<ContentPage>("WishlistPage").BindingContext as WishlistPageViewModel;
             Assert.Equal(new[] { "Le Trésor de Mouillebec", "Lumière noire", "Terre promise" }.OrderBy(t => t),
                 session.Until(() => wishlist.WishlistList?.Count == 3 ? wishlist.WishlistList : null, "the wishlist").Select(a => a.Title).OrderBy(t => t));
+            wishlist.SearchText = "terre";
+            Assert.Equal("Terre promise", Assert.Single(wishlist.WishlistList).Title);
             session.Back();
 
             session.TapTile(session.WaitFor<ContentPage>("MenuPage"), "Derniers achats");
             var lasts = session.WaitFor<ContentPage>("LastPurchasesPage").BindingContext as LastPurchasesViewModel;
             Assert.Equal("La Noyée du port", session.Until(() => lasts.LastPurchasesList?.Count == 7 ? lasts.LastPurchasesList : null, "the last purchases").First().Title);
+            lasts.SearchText = "noyee";
+            lasts.SearchText = null;
+            Assert.Equal(7, lasts.LastPurchasesList.Count);
+        }
+
+        [Fact]
+        public void EachListAlertsWhenItsRefreshCannotReachTheService()
+        {
+            var session = AppSession.SignedIn();
+            foreach (var (tile, page) in new[] { ("Séries", "SeriePage"), ("Albums", "AlbumPage"), ("Wishlist", "WishlistPage"), ("Derniers achats", "LastPurchasesPage"), ("Alertes", "AlertPage") })
+            {
+                var alerts = session.Alerts.Count;
+                session.Unreachable(() =>
+                {
+                    session.TapTile(session.WaitFor<ContentPage>("MenuPage"), tile);
+                    session.WaitFor<ContentPage>(page);
+                    session.Until(() => session.Alerts.Count > alerts, $"the alert on {page}");
+                });
+                Assert.StartsWith("Une erreur est survenue|", session.Alerts.Last());
+                session.Back();
+            }
         }
     }
 }

@@ -15,6 +15,13 @@ namespace BrisaTec.Tests
     public class ServiceTests
     {
         [Fact]
+        public void RequestTimeStampIsTheUnixTime()
+        {
+            var now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            Assert.InRange(new BrisaTec.Core.ViewModels.ViewModelBase(null, null).GetTimeStamp(), now - 5, now + 5);
+        }
+
+        [Fact]
         public async Task DownloadDataReplacesTheLocalListsOnlyWhenTheServiceChanged()
         {
             var session = new AppSession().Start();

@@ -117,10 +117,9 @@ namespace BrisaTec.Core
             InitializeComponent();
             try
             {
-                // Runs the first navigation on a worker thread and blocks until it ends, so any
-                // failure (wrapped in an AggregateException) lands in the catch below and falls
-                // back to the login page.
-                Task.Run(NavigateToFirstPage).Wait();
+                // Awaited on the starting thread, so pages are built there; any failure lands in
+                // the catch below and falls back to the login page.
+                await NavigateToFirstPage();
             }
             catch (Exception e)
             {

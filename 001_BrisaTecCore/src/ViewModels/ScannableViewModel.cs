@@ -48,7 +48,7 @@ namespace BrisaTec.Core.ViewModels
             try
             {
                 // Reset to true in finally, so every exit path, including early returns and
-                // swallowed exceptions, re-enables scanning.
+                // alerted exceptions, re-enables scanning.
                 CanExecute = false;
                 if (!IsConnectionAvaible())
                 {
@@ -102,6 +102,7 @@ namespace BrisaTec.Core.ViewModels
             }
             catch (Exception)
             {
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
             }
             finally
             {

@@ -76,10 +76,9 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoLogin()
         {
-            // Seconds from 1970-01-01 to local time plus one hour, truncated to int. For example,
-            // local 1970-01-01 00:00:10 gives 3610. Every request on this page builds "zts" with
-            // this same formula, which is also the one in GetTimeStamp.
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            // Unix-epoch seconds (UTC), truncated to int. Every request on this page builds "zts"
+            // with this same formula, which is also the one in GetTimeStamp.
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             // Null fields become empty strings, so no parameter value is null.
             param.Add(new KeyValuePair<string, string>("u", Login ?? ""));
@@ -179,7 +178,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoImport()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             // Same fallback as the other requests: an empty "j" when no sign-in has happened on
             // this page.
@@ -216,7 +215,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoLastUpdate()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             param.Add(new KeyValuePair<string, string>("j", jetonUser ?? ""));
             param.Add(new KeyValuePair<string, string>("zts", $"{unixTimestamp}"));
@@ -235,7 +234,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoGetAlbum()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             param.Add(new KeyValuePair<string, string>("j", jetonUser ?? ""));
             param.Add(new KeyValuePair<string, string>("id", "-3"));
@@ -255,7 +254,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoEditAlbum()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             param.Add(new KeyValuePair<string, string>("j", jetonUser ?? ""));
             // The same id value that DoGetAlbum sends.
@@ -294,7 +293,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoDeleteAlbum()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             param.Add(new KeyValuePair<string, string>("j", jetonUser ?? ""));
             param.Add(new KeyValuePair<string, string>("id", "-2"));
@@ -315,7 +314,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoSetCollection()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             param.Add(new KeyValuePair<string, string>("j", jetonUser ?? ""));
             param.Add(new KeyValuePair<string, string>("id", "3"));
@@ -348,7 +347,7 @@ namespace BrisaTec.Core.ViewModels
 
         private async Task DoBelAlbum()
         {
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
             // No "j" entry: this lookup and both searches below are sent without the sign-in
             // token.
@@ -371,7 +370,7 @@ namespace BrisaTec.Core.ViewModels
         {
             // One timestamp is shared by both searches. The second search is sent only after the
             // first completes, and not at all if the first throws.
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             List<KeyValuePair<string, string>> param;
 
             param = new List<KeyValuePair<string, string>>();

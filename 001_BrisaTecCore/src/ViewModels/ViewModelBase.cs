@@ -70,7 +70,7 @@ namespace BrisaTec.Core.ViewModels
         {
             // Same formula as the request builders in TestViewModel, so both give the same value
             // at the same moment.
-            var unixTimestamp = (int)(DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
+            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             return unixTimestamp;
         }
 

@@ -43,7 +43,7 @@ namespace BrisaTec.Core.Services.Services
         protected static List<KeyValuePair<string, string>> UserPairs() => new List<KeyValuePair<string, string>>
         {
             new KeyValuePair<string, string>("j", CustomConstant.User?.Token ?? ""),
-            new KeyValuePair<string, string>("zts", ((int)DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1)).TotalSeconds).ToString()),
+            new KeyValuePair<string, string>("zts", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString()),
             new KeyValuePair<string, string>("zzz", "")
         };
 

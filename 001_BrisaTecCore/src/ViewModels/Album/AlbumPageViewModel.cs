@@ -81,8 +81,13 @@ namespace BrisaTec.Core.ViewModels.Album
                 }
                 else
                 {
-                    AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
+                    AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
                 }
+            }
+            catch (Exception ex)
+            {
+                _logger.Error(null, ex);
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
             }
             finally
             {
@@ -93,10 +98,11 @@ namespace BrisaTec.Core.ViewModels.Album
         { get => _searchText;
             set
             {
-                _searchText = value;
-                // Filters on a background task that is not awaited; the lambda reads SearchText
-                // when it runs, so it uses the latest value.
-                Task.Run(() => AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())))));
+                _searchText = value ?? string.Empty;
+                // Filters at once on the setter's thread; before the first refresh there is no list
+                // yet, and the refresh applies the search.
+                if (_immuableList != null)
+                    AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
                 RaisePropertyChanged();
             }
         }

@@ -184,11 +184,13 @@ namespace BrisaTec.Core.ViewModels.Album
 
         /// <summary>
         /// The chosen image ("cover", "verso" or "board") comes first, and the other two follow in
-        /// a fixed rotation. Any other source navigates with an empty list. SelectedAlbum must not
-        /// be null for the three known sources.
+        /// a fixed rotation. Any other source navigates with an empty list. With no edition
+        /// selected there is no image to open.
         /// </summary>
         private async Task OpenImageAsync(string source)
         {
+            if (SelectedAlbum == null)
+                return;
             CanExecute = false;
             var imageIds = source switch
             {
@@ -336,7 +338,7 @@ namespace BrisaTec.Core.ViewModels.Album
 
                 var parameters = new DialogParameters
                 {
-                    { "Message", $"Acheter {SelectedAlbum.Title}" }
+                    { "Message", $"Acheter {(SelectedAlbum ?? AlbumList?.FirstOrDefault())?.Title}" }
                 };
 
                 _dialogService.ShowDialog("DialogView", parameters, CloseDialogCallback);
@@ -421,14 +423,21 @@ namespace BrisaTec.Core.ViewModels.Album
         }
 
         /// <summary>
-        /// This is async void, so exceptions from RefreshBelAlbum are not caught here.
+        /// This is async void, so exceptions from RefreshBelAlbum are caught and logged here.
         /// e.PropertyName is assumed to be non-null.
         /// </summary>
         private async void SearchAlbumDetailPageViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName.Equals(nameof(SelectedAlbum)) && SelectedAlbum != null)
             {
-                await RefreshBelAlbum();
+                try
+                {
+                    await RefreshBelAlbum();
+                }
+                catch (Exception ex)
+                {
+                    _logger.Error(null, ex);
+                }
             }
         }
 

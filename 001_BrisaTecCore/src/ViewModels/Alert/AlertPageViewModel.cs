@@ -68,11 +68,23 @@ namespace BrisaTec.Core.ViewModels.Alert
                 // The count comes from the full result, e.g. 12 albums gives "Alertes (12)",
                 // whatever the filter shows.
                 Title = $"Alertes ({ColAlbums.Count})";
-                AlbumList = new ObservableCollection<AlbumSearch>(ColAlbums.Albums);
+                // Reapplies the current search, so a refresh keeps the filter the user typed.
+                if (string.IsNullOrEmpty(SearchText))
+                {
+                    AlbumList = new ObservableCollection<AlbumSearch>(ColAlbums.Albums);
+                }
+                else
+                {
+                    AlbumList = new ObservableCollection<AlbumSearch>(ColAlbums.Albums.Where(s => StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
+                }
+            }
+            catch (Exception)
+            {
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
             }
             finally
             {
-                // Busy is cleared even when the request fails; the exception still propagates.
+                // Busy is cleared whether the request succeeds or fails.
                 IsBusy = false;
             }
         }
@@ -102,11 +114,12 @@ namespace BrisaTec.Core.ViewModels.Alert
         { get => _searchText;
             set
             {
-                _searchText = value;
-                // The filter runs on a background task that is not awaited, so AlbumList changes
-                // after the setter returns. It matches title or series, ignoring case and accents,
-                // and always starts from ColAlbums.
-                Task.Run(() => AlbumList = new ObservableCollection<AlbumSearch>(ColAlbums.Albums.Where(s => StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())))));
+                _searchText = value ?? string.Empty;
+                // The filter runs at once on the setter's thread, once a refresh has given
+                // ColAlbums. It matches title or series, ignoring case and accents, and always
+                // starts from ColAlbums.
+                if (ColAlbums != null)
+                    AlbumList = new ObservableCollection<AlbumSearch>(ColAlbums.Albums.Where(s => StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())) || StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
                 RaisePropertyChanged();
             }
         }

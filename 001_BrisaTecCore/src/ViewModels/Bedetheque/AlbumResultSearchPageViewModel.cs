@@ -128,7 +128,7 @@ namespace BrisaTec.Core.ViewModels.Bedetheque
                 else
                 {
                     // Any other result is cast to BelSearchList. If the cast fails, the exception
-                    // is logged by the catch below.
+                    // is logged and alerted by the catch below.
                     SearchList = (BelSearchList)result;
                     AlbumList = new ObservableCollection<AlbumSearch>(SearchList.Albums);
                 }
@@ -137,6 +137,7 @@ namespace BrisaTec.Core.ViewModels.Bedetheque
             {
                 _logger.Error(null, e);
                 IsBusy = false;
+                await _pageDialogService.DisplayAlertAsync("","Une erreur est survenue pendant le rafraîchissement de la recherche. ","Ok");
             }
             finally
             {

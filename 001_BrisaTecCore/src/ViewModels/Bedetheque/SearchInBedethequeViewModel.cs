@@ -4,6 +4,7 @@ using Prism.Navigation;
 using Prism.Services;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace BrisaTec.Core.ViewModels.Bedetheque
@@ -98,8 +99,8 @@ namespace BrisaTec.Core.ViewModels.Bedetheque
             #region DEPOT LEGAL (MM/YYYY)
             if (LegalDeposit.HasValue)
             {
-                // Only month and year are sent: two-digit month, separator, four-digit year.
-                search.Add(new KeyValuePair<string, string>("dl", LegalDeposit.Value.ToString("MM/yyyy")));
+                // Only month and year are sent: two-digit month, slash, four-digit year.
+                search.Add(new KeyValuePair<string, string>("dl", LegalDeposit.Value.ToString("MM/yyyy", CultureInfo.InvariantCulture)));
             }
             #endregion
 

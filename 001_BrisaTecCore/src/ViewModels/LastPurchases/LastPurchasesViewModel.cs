@@ -65,13 +65,15 @@ namespace BrisaTec.Core.ViewModels.LastPurchases
             {
                 // Every keystroke filters the full list, never the current filtered list. Matching
                 // is a case- and accent-insensitive substring test on title or series, so "hero"
-                // matches "Héros".
-                _searchText = value;
-                LastPurchasesList = new System.Collections
-                    .ObjectModel.ObservableCollection<IAlbumEntity>(_immuableList.Where(s =>
-                                                                                             StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
+                // matches "Héros". Before the first refresh there is no list yet, and the refresh
+                // applies the search.
+                _searchText = value ?? string.Empty;
+                if (_immuableList != null)
+                    LastPurchasesList = new System.Collections
+                        .ObjectModel.ObservableCollection<IAlbumEntity>(_immuableList.Where(s =>
+                                                                                             StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
                                                                                              ||
-                                                                                             StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
+                                                                                             StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
                 RaisePropertyChanged(nameof(SearchText));
             }
         }
@@ -138,15 +140,19 @@ namespace BrisaTec.Core.ViewModels.LastPurchases
                 {
                     LastPurchasesList = new System.Collections.ObjectModel
                         .ObservableCollection<IAlbumEntity>(_immuableList.Where(s =>
-                                                                                    StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
+                                                                                    StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
                                                                                     ||
-                                                                                    StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
+                                                                                    StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
                 }
+            }
+            catch (Exception e)
+            {
+                _logger.Error(null, e);
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
             }
             finally
             {
-                // IsBusy is cleared even if the download throws. That exception still reaches the
-                // caller.
+                // IsBusy is cleared even if the download throws.
                 IsBusy = false;
             }
         }

@@ -75,9 +75,8 @@ namespace BrisaTec.Core.ViewModels.Login
 
                 IsBusy = true;
 
-                // Unix-epoch seconds from the local clock plus one hour, truncated to int. For
-                // example, 1,000 s after the epoch gives 4,600.
-                int timeStamp = (int)DateTime.Now.AddHours(1).Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+                // Unix-epoch seconds (UTC), truncated to int.
+                int timeStamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 // A null login or password is sent as an empty string. The form keys are fixed by
                 // the service.
                 var inputContentValues = new List<KeyValuePair<string, string>>

@@ -149,13 +149,13 @@ namespace BrisaTec.Core.ViewModels.Menu
                     await DoAlbum();
                 }).ObservesCanExecute(() => CanExecute));
 
-        /// <summary>
-        /// Unlike the other commands, this one does not disable CanExecute, so repeated taps can
-        /// navigate more than once.
-        /// </summary>
         private async Task DoAlbum()
         {
+            CanExecute = false;
+
             await NavigationService.NavigateAsync("AlbumPage");
+
+            CanExecute = true;
         }
 
         private DelegateCommand _toWishlist;

@@ -189,38 +189,47 @@ namespace BrisaTec.Core.ViewModels.Parameter
 
         private async Task SaveAsync()
         {
-            CanExecute = false;
+            try
+            {
+                CanExecute = false;
 
-            // The preference is stored before the server call, so it stays set even if the later
-            // steps throw.
-            CustomConstant.ByLegalDeposit = IsLegalDepositChecked;
+                // The preference is stored before the server call, so it stays set even if the
+                // later steps throw.
+                CustomConstant.ByLegalDeposit = IsLegalDepositChecked;
 
-            List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
-            parameters.Add(new KeyValuePair<string, string>("j", CustomConstant.User.Token ?? ""));
-            // Throws when no collection is selected, which can happen if none matched the
-            // account's id.
-            parameters.Add(new KeyValuePair<string, string>("id", SelectedCollection.CollectionId.ToString()));
-            // Sent as "zts", together with the token and chosen id, in the request that sets the
-            // active collection.
-            parameters.Add(new KeyValuePair<string, string>("zts", $"{GetTimeStamp()}"));
-            parameters.Add(new KeyValuePair<string, string>("zzz", ""));
+                List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
+                parameters.Add(new KeyValuePair<string, string>("j", CustomConstant.User.Token ?? ""));
+                // Throws when no collection is selected, which can happen if none matched the
+                // account's id; the catch below tells the user.
+                parameters.Add(new KeyValuePair<string, string>("id", SelectedCollection.CollectionId.ToString()));
+                // Sent as "zts", together with the token and chosen id, in the request that sets
+                // the active collection.
+                parameters.Add(new KeyValuePair<string, string>("zts", $"{GetTimeStamp()}"));
+                parameters.Add(new KeyValuePair<string, string>("zzz", ""));
 
-            await _collectionService.SetActive(parameters);
+                await _collectionService.SetActive(parameters);
 
-            // Cached albums, series and timestamps belong to the old collection; dropping them
-            // makes the next load fetch the new one.
-            await _albumRepository.DropAsync(true);
-            await _serieRepository.DropAsync(true);
-            await _timestampRepository.DropAsync(true);
+                // Cached albums, series and timestamps belong to the old collection; dropping them
+                // makes the next load fetch the new one.
+                await _albumRepository.DropAsync(true);
+                await _serieRepository.DropAsync(true);
+                await _timestampRepository.DropAsync(true);
 
-            // Reloads the user so the counts shown elsewhere match the new collection.
-            CustomConstant.User = await _userService.Infos(CustomConstant.User.Token);
+                // Reloads the user so the counts shown elsewhere match the new collection; the
+                // user stays as it was when no info comes back.
+                CustomConstant.User = await _userService.Infos(CustomConstant.User.Token) ?? CustomConstant.User;
 
-            await _pageDialogService.DisplayAlertAsync("Paramètres", "Vos préférences ont été sauvegardées", "Ok");
-
-            // With no try/finally, any failure above leaves Save and the other CanExecute-bound
-            // commands off.
-            CanExecute = true;
+                await _pageDialogService.DisplayAlertAsync("Paramètres", "Vos préférences ont été sauvegardées", "Ok");
+            }
+            catch (Exception)
+            {
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+            }
+            finally
+            {
+                // Save and the other CanExecute-bound commands come back on whatever happened.
+                CanExecute = true;
+            }
         }
     }
 }

@@ -347,6 +347,10 @@ namespace BrisaTec.Core.ViewModels.Serie
                     await NavigationService.GoBackToRootAsync();
                 }
             }
+            catch (Exception)
+            {
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "", "Ok");
+            }
             finally
             {
                 CanExecute = true;

@@ -55,10 +55,13 @@ namespace BrisaTec.Core.ViewModels.Serie
             CurrentSerie.SerieName = CurrentSerie.SerieName.ToUpper();
 
             // Initialize is async void, so the page can show and SearchText can be set before this
-            // list exists; filtering before then throws on a null list.
+            // list exists; the search typed by then is applied here.
             _immuableList = await GetAlbumsForCurrentSerie(CurrentSerie);
 
-            AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList);
+            if (string.IsNullOrEmpty(SearchText))
+                AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList);
+            else
+                AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => (s.Title ?? "").ToLower().RemoveDiacritics().Contains(SearchText.ToLower().RemoveDiacritics())));
         }
 
         public string SearchText
@@ -66,11 +69,12 @@ namespace BrisaTec.Core.ViewModels.Serie
             get => _searchText;
             set
             {
-                _searchText = value;
-                // Filtering runs on a worker thread and replaces the whole collection, so the view
-                // gets one change notification instead of many. A null search text throws inside
-                // the lambda when matching.
-                Task.Run(() => AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => s.Title.ToLower().RemoveDiacritics().Contains(SearchText.ToLower().RemoveDiacritics()))));
+                _searchText = value ?? string.Empty;
+                // Filtering runs at once on the setter's thread and replaces the whole collection,
+                // so the view gets one change notification instead of many. Before the list is
+                // loaded there is nothing to filter; Initialize applies the search then.
+                if (_immuableList != null)
+                    AlbumList = new ObservableCollection<IAlbumEntity>(_immuableList.Where(s => (s.Title ?? "").ToLower().RemoveDiacritics().Contains(SearchText.ToLower().RemoveDiacritics())));
                 RaisePropertyChanged(nameof(SearchText));
             }
         }

@@ -85,6 +85,10 @@ namespace BrisaTec.Core.ViewModels.Serie
                     LstCollections = new ObservableCollection<ISerieEntity>(_immuableList.Where(s => s.SerieName.ToLower().RemoveDiacritics().Contains(SearchText.ToLower().RemoveDiacritics())));
                 }
             }
+            catch (Exception)
+            {
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+            }
             finally
             {
                 // Cleared even when the download fails, so the refresh indicator never stays on.
@@ -118,10 +122,11 @@ namespace BrisaTec.Core.ViewModels.Serie
             get => _searchText;
             set
             {
-                _searchText = value;
-                // Until the first refresh completes _immuableList is null, and typing then throws
-                // inside the task.
-                Task.Run(() => LstCollections = new ObservableCollection<ISerieEntity>(_immuableList.Where(s => s.SerieName.ToLower().RemoveDiacritics().Contains(SearchText.ToLower().RemoveDiacritics()))));
+                _searchText = value ?? string.Empty;
+                // Filters at once on the setter's thread; until the first refresh completes there
+                // is no list yet, and the refresh applies the search.
+                if (_immuableList != null)
+                    LstCollections = new ObservableCollection<ISerieEntity>(_immuableList.Where(s => s.SerieName.ToLower().RemoveDiacritics().Contains(SearchText.ToLower().RemoveDiacritics())));
                 RaisePropertyChanged(nameof(SearchText));
             }
         }

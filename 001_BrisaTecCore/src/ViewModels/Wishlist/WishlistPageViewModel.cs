@@ -67,8 +67,8 @@ namespace BrisaTec.Core.ViewModels.Wishlist
             }));
 
         /// <summary>
-        /// Reloads the wishlist and reapplies the current search. IsBusy is always cleared, even
-        /// when the download throws.
+        /// Reloads the wishlist and reapplies the current search. IsBusy is always cleared, and a
+        /// failed download is alerted.
         /// </summary>
         private async Task RefreshDataAsync()
         {
@@ -92,9 +92,13 @@ namespace BrisaTec.Core.ViewModels.Wishlist
                 // Matching ignores case and diacritics on both sides, and an album matches on its
                 // title or its series. A search for "etoile" finds the title "Étoile".
                 WishlistList = new ObservableCollection<IAlbumEntity>(_immuableList
-                    .Where(s => StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
-                    || StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
+                    .Where(s => StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
+                    || StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
 
+            }
+            catch (Exception)
+            {
+                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
             }
             finally
             {
@@ -109,16 +113,14 @@ namespace BrisaTec.Core.ViewModels.Wishlist
             get { return _searchText; }
             set
             {
-                // The field is set before the filter task starts, so the task reads the new value
-                // through SearchText.
-                _searchText = value;
-                // The filter runs on a background thread and its result is not awaited, so
-                // WishlistList is replaced off the UI thread. If this runs before the first
-                // refresh, _immuableList is null and the exception stays inside the discarded
-                // task.
-                _ = Task.Run(() => WishlistList = new ObservableCollection<IAlbumEntity>(_immuableList
-                    .Where(s => StringHelper.RemoveDiacritics(s.Title.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
-                    || StringHelper.RemoveDiacritics(s.Serie.ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower())))));
+                // The field is set before filtering, which reads the new value through SearchText.
+                _searchText = value ?? string.Empty;
+                // The filter runs at once on the setter's thread. Before the first refresh there is
+                // no list yet, and the refresh applies the search.
+                if (_immuableList != null)
+                    WishlistList = new ObservableCollection<IAlbumEntity>(_immuableList
+                        .Where(s => StringHelper.RemoveDiacritics((s.Title ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))
+                        || StringHelper.RemoveDiacritics((s.Serie ?? "").ToLower()).Contains(StringHelper.RemoveDiacritics(SearchText.ToLower()))));
                 RaisePropertyChanged(nameof(SearchText));
             }
         }

@@ -58,7 +58,7 @@ namespace BrisaTec.Core.Views.Album
 
 			var dateLabel = new Label();
 			dateLabel.SetBinding(Label.TextProperty,
-				new Binding("PublishDate", stringFormat: "Le {0:dd/MM/yyyy} à {0:hh/mm/ss}"));
+				new Binding("PublishDate", stringFormat: "Le {0:dd/MM/yyyy} à {0:HH/mm/ss}"));
 			layout.Children.Add(dateLabel);
 
 			var commentLabel = new Label();
