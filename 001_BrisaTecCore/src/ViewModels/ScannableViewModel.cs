@@ -102,7 +102,7 @@ namespace BrisaTec.Core.ViewModels
             }
             catch (Exception)
             {
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {

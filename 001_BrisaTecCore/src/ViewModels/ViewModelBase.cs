@@ -79,6 +79,11 @@ namespace BrisaTec.Core.ViewModels
             return _pageDialogService.DisplayAlertAsync("Connexion impossible", "Réseau indisponible", "Ok");
         }
 
+        protected Task AlertErrorAsync()
+        {
+            return _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+        }
+
         protected bool IsConnectionAvaible()
         {
             // Read on every call and not cached, so two calls can disagree.

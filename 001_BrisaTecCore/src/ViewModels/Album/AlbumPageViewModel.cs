@@ -87,7 +87,7 @@ namespace BrisaTec.Core.ViewModels.Album
             catch (Exception ex)
             {
                 _logger.Error(null, ex);
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {

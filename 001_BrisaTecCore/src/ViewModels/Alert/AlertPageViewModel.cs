@@ -80,7 +80,7 @@ namespace BrisaTec.Core.ViewModels.Alert
             }
             catch (Exception)
             {
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {

@@ -148,7 +148,7 @@ namespace BrisaTec.Core.ViewModels.LastPurchases
             catch (Exception e)
             {
                 _logger.Error(null, e);
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {

@@ -223,7 +223,7 @@ namespace BrisaTec.Core.ViewModels.Parameter
             }
             catch (Exception)
             {
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {

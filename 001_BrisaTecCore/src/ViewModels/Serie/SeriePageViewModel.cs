@@ -87,7 +87,7 @@ namespace BrisaTec.Core.ViewModels.Serie
             }
             catch (Exception)
             {
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {

@@ -98,7 +98,7 @@ namespace BrisaTec.Core.ViewModels.Wishlist
             }
             catch (Exception)
             {
-                await _pageDialogService.DisplayAlertAsync("Une erreur est survenue", "Reessayez ultérierement", "Ok");
+                await AlertErrorAsync();
             }
             finally
             {
