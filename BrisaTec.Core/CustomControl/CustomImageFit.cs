@@ -13,7 +13,7 @@ namespace BrisaTec.Core.CustomControl
             // Measure at the image's natural size so the ratio below reflects the source, not the
             // layout constraints.
             var measure = base.OnMeasure (double.PositiveInfinity, double.PositiveInfinity);
-            var ratio = (double)measure.Request.Width / measure.Request.Height;
+            var ratio = measure.Request.Width / measure.Request.Height;
 
             // A zero width and height gives NaN. In that case fall back to the base measure.
             if (double.IsNaN(ratio))
@@ -29,7 +29,7 @@ namespace BrisaTec.Core.CustomControl
             } else if (double.IsInfinity (widthConstraint)) {
                 widthConstraint = heightConstraint * measure.Request.Width / measure.Request.Height;
             } else {
-                var constraintRatio = (double)widthConstraint / heightConstraint;
+                var constraintRatio = widthConstraint / heightConstraint;
                 // Fit to width when the image is wider than the slot, otherwise to height. For
                 // example, 200x100 in 100x100 scales by 0.5 to 100x50.
                 var scaleFactor = (ratio >= constraintRatio) ? widthConstraint / measure.Request.Width : heightConstraint / measure.Request.Height;
@@ -37,8 +37,7 @@ namespace BrisaTec.Core.CustomControl
                 heightConstraint = measure.Request.Height * scaleFactor;
             }
 
-            measure = new SizeRequest(new Size(widthConstraint, heightConstraint));
-            return measure;
+            return new SizeRequest(new Size(widthConstraint, heightConstraint));
         }
     }
 }

@@ -70,8 +70,7 @@ namespace BrisaTec.Core.ViewModels
         {
             // Same formula as the request builders in TestViewModel, so both give the same value
             // at the same moment.
-            var unixTimestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            return unixTimestamp;
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
         protected Task AlertNoConnectionAsync()

@@ -18,10 +18,9 @@ namespace BrisaTec.Core.Views.Serie
         /// </summary>
         private static (string, bool) GetColorAuthor(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.ColorAuthor, true);
+                return (viewModel.ColorAuthor, true);
             }
             return default;
         }
@@ -31,10 +30,9 @@ namespace BrisaTec.Core.Views.Serie
         /// </summary>
         private static void SetColorAuthor(SerieAlbumDetailPageViewModel viewModel, string value)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                current.ColorAuthor = value;
+                viewModel.ColorAuthor = value;
                 return;
             }
         }
@@ -645,20 +643,18 @@ namespace BrisaTec.Core.Views.Serie
         /// </summary>
         private static (string, bool) GetCover(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.Cover, true);
+                return (viewModel.Cover, true);
             }
             return default;
         }
 
         private static void SetCover(SerieAlbumDetailPageViewModel viewModel, string value)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                current.Cover = value;
+                viewModel.Cover = value;
                 return;
             }
         }
@@ -671,10 +667,9 @@ namespace BrisaTec.Core.Views.Serie
         /// </summary>
         private static (Prism.Commands.DelegateCommand<string>, bool) GetCoverOpenImageCommand(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.OpenImageCommand, true);
+                return (viewModel.OpenImageCommand, true);
             }
             return default;
         }
@@ -683,20 +678,18 @@ namespace BrisaTec.Core.Views.Serie
 
         private static (string, bool) GetVerso(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.Verso, true);
+                return (viewModel.Verso, true);
             }
             return default;
         }
 
         private static void SetVerso(SerieAlbumDetailPageViewModel viewModel, string value)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                current.Verso = value;
+                viewModel.Verso = value;
                 return;
             }
         }
@@ -708,10 +701,9 @@ namespace BrisaTec.Core.Views.Serie
         /// </summary>
         private static (Prism.Commands.DelegateCommand<string>, bool) GetVersoOpenImageCommand(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.OpenImageCommand, true);
+                return (viewModel.OpenImageCommand, true);
             }
             return default;
         }
@@ -720,20 +712,18 @@ namespace BrisaTec.Core.Views.Serie
 
         private static (string, bool) GetBoard(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.Board, true);
+                return (viewModel.Board, true);
             }
             return default;
         }
 
         private static void SetBoard(SerieAlbumDetailPageViewModel viewModel, string value)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                current.Board = value;
+                viewModel.Board = value;
                 return;
             }
         }
@@ -745,10 +735,9 @@ namespace BrisaTec.Core.Views.Serie
         /// </summary>
         private static (Prism.Commands.DelegateCommand<string>, bool) GetBoardOpenImageCommand(SerieAlbumDetailPageViewModel viewModel)
         {
-            var current = viewModel;
             if (viewModel != null)
             {
-                return (current.OpenImageCommand, true);
+                return (viewModel.OpenImageCommand, true);
             }
             return default;
         }
