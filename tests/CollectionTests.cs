@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BrisaTec.Tests
 {
-    public class CollectionJobTests
+    public class CollectionTests
     {
         [Fact]
         public void EachMenuSectionOpensItsPage()

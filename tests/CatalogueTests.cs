@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BrisaTec.Tests
 {
-    public class CatalogueJobTests
+    public class CatalogueTests
     {
         private static AlbumResultSearchPageViewModel SearchBySerie(AppSession session, string serie)
         {

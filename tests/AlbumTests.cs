@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BrisaTec.Tests
 {
-    public class AlbumJobTests
+    public class AlbumTests
     {
         private static SerieAlbumDetailPageViewModel OpenMyAlbum(AppSession session, string title)
         {
