@@ -94,8 +94,11 @@ namespace BrisaTec.Tests
         public void EachListAlertsWhenItsRefreshCannotReachTheService()
         {
             var session = AppSession.SignedIn();
+            var infos = 1; // the login's own call
             foreach (var (tile, page) in new[] { ("Séries", "SeriePage"), ("Albums", "AlbumPage"), ("Wishlist", "WishlistPage"), ("Derniers achats", "LastPurchasesPage"), ("Alertes", "AlertPage") })
             {
+                infos++;
+                session.Until(() => session.Server.Requests.Count(r => r == "Infos") >= infos, "the menu's Infos");
                 var alerts = session.Alerts.Count;
                 session.Unreachable(() =>
                 {

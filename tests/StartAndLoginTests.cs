@@ -29,6 +29,19 @@ namespace BrisaTec.Tests
         }
 
         [Fact]
+        public void StartWithAStoredUserWhileTheServiceCannotBeReachedAlertsOnTheMenu()
+        {
+            var session = new AppSession();
+            var user = new UserEntity { Id = 1, UserId = 1, Username = "Alice", Token = session.AliceToken() };
+            session.Unreachable(() =>
+            {
+                session.Start(user);
+                session.WaitForAlert("Une erreur est survenue");
+            });
+            Assert.Equal("MenuPage", session.Visible.GetType().Name);
+        }
+
+        [Fact]
         public void StoredUserWhoseTokenIsRefusedIsLoggedOut()
         {
             var session = new AppSession().Start(new UserEntity { Id = 1, UserId = 1, Username = "Alice", Token = "expired" });
@@ -42,7 +55,7 @@ namespace BrisaTec.Tests
         {
             var session = AppSession.SignedIn();
             Assert.Equal("Alice", session.VisibleModel<MenuPageViewModel>().UserName);
-            Assert.Contains("Page: MenuPage (Accueil)", session.Output);
+            session.WaitForOutput("Page: MenuPage (Accueil)");
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using Prism.AppModel;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
+using System;
 using System.Threading.Tasks;
 
 namespace BrisaTec.Core.ViewModels.Menu
@@ -58,7 +59,17 @@ namespace BrisaTec.Core.ViewModels.Menu
 
             if (CrossConnectivity.Current.IsConnected == true)
             {
-                Model.User info = await _userService.Infos(CustomConstant.User?.Token ?? string.Empty);
+                Model.User info;
+                try
+                {
+                    info = await _userService.Infos(CustomConstant.User?.Token ?? string.Empty);
+                }
+                catch (Exception)
+                {
+                    // The service can't be reached: the cached counts shown above stay.
+                    await AlertErrorAsync();
+                    return;
+                }
 
                 if (info == null)
                 {
