@@ -129,8 +129,11 @@ namespace BrisaTec.Tests
             throw new TimeoutException($"Waited in vain for {what}. Output:\n{string.Join("\n", Output)}\nPages: {Path()}");
         }
 
+        /// <summary>
+        /// Waits until the page is in view and the host has shown it (its last page line names it).
+        /// </summary>
         public T WaitFor<T>(string pageName) where T : Page
-            => Until(() => Visible.GetType().Name == pageName ? (T)Visible : null, pageName);
+            => Until(() => Visible.GetType().Name == pageName && Output.LastOrDefault(line => line.StartsWith("Page: "))?.StartsWith($"Page: {pageName} (") == true ? (T)Visible : null, pageName);
 
         public string WaitForOutput(string start) => Until(() => Output.FirstOrDefault(line => line.StartsWith(start)), start);
 
