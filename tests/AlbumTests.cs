@@ -35,13 +35,16 @@ namespace BrisaTec.Tests
             Assert.Equal("Relu en 2025", session.Server.Data.Users[0].Copies.Single(c => c.LocalId == "1").Comment);
 
             session.Answer = (title, message, buttons) => buttons[0];
+            var delete = session.Find<Button>(page, b => b.Text == "Supprimer");
             session.Unreachable(() =>
             {
-                session.Tap(session.Find<Button>(page, b => b.Text == "Supprimer"));
+                session.Until(() => delete.IsEnabled, "the delete button enabled again");
+                session.Tap(delete);
                 session.WaitForAlert("Une erreur est survenue");
             });
             Assert.Contains(session.Server.Data.Users[0].Copies, c => c.LocalId == "1");
-            session.Tap(session.Find<Button>(page, b => b.Text == "Supprimer"));
+            session.Until(() => delete.IsEnabled, "the delete button enabled again");
+            session.Tap(delete);
             session.WaitForAlert("L'album a bien été supprimé");
             session.WaitFor<ContentPage>("MenuPage");
             Assert.DoesNotContain(session.Server.Data.Users[0].Copies, c => c.LocalId == "1");
