@@ -35,16 +35,13 @@ namespace BrisaTec.Tests
             Assert.Equal("Relu en 2025", session.Server.Data.Users[0].Copies.Single(c => c.LocalId == "1").Comment);
 
             session.Answer = (title, message, buttons) => buttons[0];
-            var delete = session.Find<Button>(page, b => b.Text == "Supprimer");
             session.Unreachable(() =>
             {
-                session.Until(() => delete.IsEnabled, "the delete button enabled again");
-                session.Tap(delete);
+                session.Tap(session.Find<Button>(page, b => b.Text == "Supprimer"));
                 session.WaitForAlert("Une erreur est survenue");
             });
             Assert.Contains(session.Server.Data.Users[0].Copies, c => c.LocalId == "1");
-            session.Until(() => delete.IsEnabled, "the delete button enabled again");
-            session.Tap(delete);
+            session.Tap(session.Find<Button>(page, b => b.Text == "Supprimer"));
             session.WaitForAlert("L'album a bien été supprimé");
             session.WaitFor<ContentPage>("MenuPage");
             Assert.DoesNotContain(session.Server.Data.Users[0].Copies, c => c.LocalId == "1");

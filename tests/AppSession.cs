@@ -161,7 +161,14 @@ namespace BrisaTec.Tests
             }
         }
 
-        public void Tap(Button button) => ((IButtonController)button).SendClicked();
+        /// <summary>
+        /// Taps the button once it is enabled, as a user can: a command may still be finishing.
+        /// </summary>
+        public void Tap(Button button)
+        {
+            Until(() => button.IsEnabled, $"the button {button.Text} enabled");
+            ((IButtonController)button).SendClicked();
+        }
 
         /// <summary>
         /// Taps the frame (a menu tile) that shows the given text.

@@ -155,9 +155,7 @@ namespace BrisaTec.Tests
             session.WaitForAlert("Une erreur est survenue");
             settings.SelectedCollection = settings.LstCollections.Single(c => c.CollectionName == "Prêts");
             settings.IsLegalDepositChecked = true;
-            var save = session.Find<Button>(session.Visible, b => b.Text == "Enregistrer");
-            session.Until(() => save.IsEnabled, "the save button enabled again");
-            session.Tap(save);
+            session.Tap(session.Find<Button>(session.Visible, b => b.Text == "Enregistrer"));
             session.WaitForAlert("Vos préférences ont été sauvegardées");
             Assert.Equal("2", session.Server.Data.Users[0].Profile.CollectionId);
             Assert.True(BrisaTec.Core.Common.CustomConstant.ByLegalDeposit);
